@@ -236,7 +236,7 @@ public class LevelManager : MonoBehaviour {
         else
         {
             tweenTooltip.PlayForward();
-            FindObjectOfType<FakeOrbitController>().FocusObjectNamedAtZoom(value, 1);
+            FindObjectOfType<MovieController>().FocusObjectNamedAtZoom(value, 1);
             appartLabel.text = value;
             // The unit is looked up by GameObject name, so the name must be unique in the scene
             // and the object active, or Find returns null.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MyOnInputDrag : MonoBehaviour {
 
-	public FakeOrbitController controller;
+	public MovieController controller;
 
 	/// <summary>
 	/// Unity calls this every frame the mouse drags over this object's collider.

@@ -1,0 +1,40 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The stand-in's scene, time and input are the host's single state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty scene and builds the few objects its job needs, as the scene
+/// file would hold them.
+/// </summary>
+public abstract class SceneTest
+{
+    protected SceneTest()
+    {
+        Player.Reset();
+    }
+
+    protected static T Make<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Gives each unset public field of the component what the scene would hold there: an object
+    /// named after the field, carrying the field's component type.
+    /// </summary>
+    protected static T Wire<T>(T component) where T : Component
+    {
+        foreach (FieldInfo field in component.GetType().GetFields().Where(f => f.GetValue(component) == null))
+        {
+            if (field.FieldType == typeof(GameObject))
+                field.SetValue(component, new GameObject(field.Name));
+            else if (typeof(Component).IsAssignableFrom(field.FieldType))
+                field.SetValue(component, new GameObject(field.Name, field.FieldType).GetComponents<Component>().Last());
+        }
+        return component;
+    }
+}
