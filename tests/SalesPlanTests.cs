@@ -72,4 +72,157 @@ public class SalesPlanTests : SceneTest
         Assert.True(t2.gameObject.activeSelf);
         Assert.False(t3.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void UnitButtonShowsItsCardAndTurnsTheOrbit()
+    {
+        LevelManager plan = Plan();
+        MovieController orbit = Orbit();
+        AppartType unit = Unit("A101", "RDC", 2, 150000, 45, 0);
+        unit.Balcon = true;
+        unit.transform.position = new Vector3(10, 0, 10);
+        unit.gameObject.AddComponent<MessageSender>().SendMessageTo = plan.gameObject;
+        plan.tweenTooltip.to = new Vector3(0, -100, 0);
+        Player.Step();
+        plan.ActiveLevel("RDC");
+        Player.Step();
+
+        UICamera.hoveredObject = Make<Collider>("UI").gameObject;
+        unit.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal("", plan.appartLabel.text);
+
+        UICamera.hoveredObject = null;
+        unit.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.Equal("A101", plan.appartLabel.text);
+        Assert.Equal("prix : 150000 €", plan.appartLabelPrice.text);
+        Assert.Equal("surface : 45 m²", plan.appartLabelSurface.text);
+        Assert.Equal("type : T2", plan.appartLabelType.text);
+        Assert.Equal("statut : Libre", plan.appartLabelStatut.text);
+        Assert.Equal("balcon : oui", plan.appartLabelBalcon.text);
+        Assert.Equal("garage : non", plan.appartLabelGarage.text);
+        Assert.Equal(45, orbit.dummyTransform.eulerAngles.y, 3);
+        Player.Run(1.1f);
+        Assert.Equal(new Vector3(0, -100, 0), plan.tweenTooltip.transform.localPosition);
+
+        unit.appartPrice = 0;
+        unit.appartStatut = -1;
+        plan.ShowToolPDF("A101");
+        Assert.Equal("prix : N.C", plan.appartLabelPrice.text);
+        Assert.Equal("statut : N.C", plan.appartLabelStatut.text);
+
+        plan.HideToolPDF();
+        Player.Run(1.1f);
+        Assert.Equal(Vector3.zero, plan.tweenTooltip.transform.localPosition);
+    }
+
+    [Fact]
+    public void PlanButtonsOpenTheShownUnitsPdf()
+    {
+        LevelManager plan = Plan();
+        Orbit();
+        Unit("A101", "RDC", 2, 150000, 45, 0);
+        Player.Step();
+        plan.ActiveLevel("RDC");
+        plan.ShowToolPDF("A101");
+
+        plan.ShowPDF();
+        plan.Show3DPDF();
+        plan.ShowPDF();
+        plan.Diffuse3DPDF();
+        string folder = "file://" + Application.streamingAssetsPath + "/";
+        Assert.Equal(new[] { folder + "A101.pdf", folder + "3DA101.pdf", folder + "A101.pdf", folder + "3DA101.pdf" }, Player.OpenedURLs);
+    }
+
+    [Fact]
+    public void OnlyTheChosenLevelIsShown()
+    {
+        LevelManager plan = Plan();
+        GameObject ground = new GameObject("Ground") { tag = "Plan de masse" };
+        GameObject first = Unit("A105", "R+1", 3, 250000, 70, 3).gameObject;
+        GameObject other = Unit("A101", "RDC", 2, 150000, 45, 0).gameObject;
+        Player.Step();
+        Assert.True(ground.activeSelf);
+        Assert.False(first.activeSelf);
+        Assert.False(other.activeSelf);
+
+        plan.ActiveLevel("R+1");
+        Assert.False(ground.activeSelf);
+        Assert.True(first.activeSelf);
+        Assert.False(other.activeSelf);
+    }
+
+    [Fact]
+    public void LockHidesThePlanUntilThePasswordIsGiven()
+    {
+        LockPlanDeVente planLock = Wire(Make<LockPlanDeVente>("Lock"));
+        UIInput input = planLock.gameObject.AddComponent<UIInput>();
+        input.label = Make<UILabel>("Label");
+        Player.Step();
+        Assert.True(planLock.planDeVente.activeSelf);
+        Player.Step();
+        Assert.False(planLock.planDeVente.activeSelf);
+        Assert.False(planLock.legende.activeSelf);
+        Assert.False(planLock.recherche.activeSelf);
+
+        planLock.CheckPass();
+        Player.Step();
+        Assert.Equal("", input.label.text);
+
+        input.value = "vendre";
+        planLock.CheckPass();
+        Assert.Equal("", input.value);
+        Player.Step();
+        Assert.Equal("Mot de passe incorrect", input.label.text);
+        Assert.False(planLock.planDeVente.activeSelf);
+
+        input.value = "vente";
+        planLock.CheckPass();
+        Assert.True(planLock.planDeVente.activeSelf);
+        Assert.True(planLock.legende.activeSelf);
+        Assert.True(planLock.recherche.activeSelf);
+        Assert.False(planLock);
+    }
+
+    [Fact]
+    public void SearchShowsTheUnitOnItsLevel()
+    {
+        LevelManager plan = Plan();
+        Orbit();
+        Make<UnityEngine.EventSystems.EventSystem>("EventSystem");
+        GameObject a105 = Unit("A105", "R+1", 3, 250000, 70, 3).gameObject;
+        GameObject ab205 = Unit("AB205", "R+2", 4, 300000, 90, 0).gameObject;
+        RecherchePlanDeVente search = Wire(Make<RecherchePlanDeVente>("Search"));
+        search.levelManager = plan.gameObject;
+        UIInput input = search.gameObject.AddComponent<UIInput>();
+        input.label = Make<UILabel>("Label");
+        Player.Step();
+
+        plan.ToggleT3.value = false;
+        plan.ToggleGarage.value = true;
+        plan.sliderPriceMax.value = 0.2f;
+        input.value = "a1";
+        search.SearchPlanDevente();
+        Assert.True(plan.ToggleT3.value);
+        Assert.False(plan.ToggleGarage.value);
+        Assert.Equal(1, plan.sliderPriceMax.value);
+        Assert.Equal("a1", input.value);
+        Assert.Equal("", search.popuplistLabel.text);
+
+        input.value = "a105";
+        search.SearchPlanDevente();
+        Assert.Equal("R+1", search.popuplistLabel.text);
+        Assert.True(a105.activeSelf);
+        Assert.False(ab205.activeSelf);
+        Assert.Same(a105, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Assert.Equal("A105", plan.appartLabel.text);
+        Assert.Equal("", input.value);
+        Player.Step();
+        Assert.Equal("Recherche...", input.label.text);
+
+        input.value = "AB205";
+        search.SearchPlanDevente();
+        Assert.Equal("R+2", search.popuplistLabel.text);
+        Assert.False(a105.activeSelf);
+        Assert.Equal("AB205", plan.appartLabel.text);
+    }
 }

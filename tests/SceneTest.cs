@@ -37,4 +37,24 @@ public abstract class SceneTest
         }
         return component;
     }
+
+    /// <summary>
+    /// The fake orbit: four levels of low and HD players, and the overlay camera 100 behind its
+    /// parent.
+    /// </summary>
+    protected static MovieController Orbit()
+    {
+        MovieController orbit = Make<MovieController>("Orbit");
+        for (int level = 0; level < 4; level++)
+        {
+            orbit.movie.Add(new GameObject("Low" + level, typeof(RectTransform), typeof(MeshRenderer), typeof(MoviePlayer)).GetComponent<MoviePlayer>());
+            orbit.movieHD.Add(new GameObject("HD" + level, typeof(RectTransform), typeof(MeshRenderer), typeof(MoviePlayer)).GetComponent<MoviePlayer>());
+        }
+        orbit.currentMovieplayer = orbit.movie[0];
+        orbit.currentMovieplayerHD = orbit.movieHD[0];
+        Wire(orbit);
+        new GameObject("OverlayCamera").transform.parent = orbit.NGUIcamParent;
+        orbit.NGUIcamParent.GetChild(0).localPosition = new Vector3(0, 0, -100);
+        return orbit;
+    }
 }
