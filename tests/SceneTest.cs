@@ -57,4 +57,16 @@ public abstract class SceneTest
         orbit.NGUIcamParent.GetChild(0).localPosition = new Vector3(0, 0, -100);
         return orbit;
     }
+
+    /// <summary>
+    /// The app's Fade prefab: a TweenAlpha from 0 to 1 over a sprite.
+    /// </summary>
+    protected static void FadePrefab()
+    {
+        TweenAlpha fade = Make<TweenAlpha>("Fade");
+        fade.from = 0;
+        fade.to = 1;
+        Make<UISprite>("Sprite").transform.parent = fade.transform;
+        Resources.Add("Fade", fade.gameObject);
+    }
 }
