@@ -4,24 +4,6 @@ using Xunit;
 
 public class ModelTests : SceneTest
 {
-    static readonly string[] views = { "OrbitalCam", "FacadeCam", "FacadeCamB", "FacadeCamC", "FacadeCamD", "PietonCam", "VeilleCam" };
-
-    static CamManager Cameras()
-    {
-        FadePrefab();
-        CamManager cams = Make<CamManager>("CamManager");
-        foreach (string view in views)
-        {
-            GameObject cam = Make<Camera>(view).gameObject;
-            cam.tag = "MainCamera";
-            typeof(CamManager).GetField(view).SetValue(cams, cam);
-        }
-        for (int i = 0; i < 4; i++)
-            cams.InfoManagerToSetAtCameraSwitches.Add(Wire(Make<InfoManager>("Info" + i)));
-        cams.Boussole = Make<ConnectTransform>("Boussole").gameObject;
-        return Wire(cams);
-    }
-
     static string[] Shown(CamManager cams)
     {
         return views.Where(view => ((GameObject)typeof(CamManager).GetField(view).GetValue(cams)).activeSelf).ToArray();

@@ -39,8 +39,8 @@ public abstract class SceneTest
     }
 
     /// <summary>
-    /// The fake orbit: four levels of low and HD players, and the overlay camera 100 behind its
-    /// parent.
+    /// The fake orbit: four levels of low and HD players the size of the image, and the overlay
+    /// camera 100 behind its parent.
     /// </summary>
     protected static MovieController Orbit()
     {
@@ -50,6 +50,8 @@ public abstract class SceneTest
             orbit.movie.Add(new GameObject("Low" + level, typeof(RectTransform), typeof(MeshRenderer), typeof(MoviePlayer)).GetComponent<MoviePlayer>());
             orbit.movieHD.Add(new GameObject("HD" + level, typeof(RectTransform), typeof(MeshRenderer), typeof(MoviePlayer)).GetComponent<MoviePlayer>());
         }
+        foreach (MoviePlayer player in orbit.movie.Concat(orbit.movieHD))
+            player.transform.localScale = new Vector3(orbit.imageWidth, orbit.imageHeight, 1);
         orbit.currentMovieplayer = orbit.movie[0];
         orbit.currentMovieplayerHD = orbit.movieHD[0];
         Wire(orbit);
@@ -68,5 +70,26 @@ public abstract class SceneTest
         fade.to = 1;
         Make<UISprite>("Sprite").transform.parent = fade.transform;
         Resources.Add("Fade", fade.gameObject);
+    }
+
+    protected static readonly string[] views = { "OrbitalCam", "FacadeCam", "FacadeCamB", "FacadeCamC", "FacadeCamD", "PietonCam", "VeilleCam" };
+
+    /// <summary>
+    /// The seven camera objects, four info panels and the compass of the 3D model.
+    /// </summary>
+    protected static CamManager Cameras()
+    {
+        FadePrefab();
+        CamManager cams = Make<CamManager>("CamManager");
+        foreach (string view in views)
+        {
+            GameObject cam = Make<Camera>(view).gameObject;
+            cam.tag = "MainCamera";
+            typeof(CamManager).GetField(view).SetValue(cams, cam);
+        }
+        for (int i = 0; i < 4; i++)
+            cams.InfoManagerToSetAtCameraSwitches.Add(Wire(Make<InfoManager>("Info" + i)));
+        cams.Boussole = Make<ConnectTransform>("Boussole").gameObject;
+        return Wire(cams);
     }
 }
