@@ -61,14 +61,16 @@ public abstract class SceneTest
     }
 
     /// <summary>
-    /// The app's Fade prefab: a TweenAlpha from 0 to 1 over a sprite.
+    /// The app's Fade prefab: a TweenAlpha from 0 to 1 over a black sprite.
     /// </summary>
     protected static void FadePrefab()
     {
         TweenAlpha fade = Make<TweenAlpha>("Fade");
         fade.from = 0;
         fade.to = 1;
-        Make<UISprite>("Sprite").transform.parent = fade.transform;
+        UISprite sprite = Make<UISprite>("Sprite");
+        sprite.color = new Color(0, 0, 0, 1);
+        sprite.transform.parent = fade.transform;
         Resources.Add("Fade", fade.gameObject);
     }
 
