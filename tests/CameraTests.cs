@@ -10,9 +10,9 @@ public class CameraTests : SceneTest
         Player.Step();
     }
 
-    static Touch Drag(float x, float y)
+    static Touch Drag(float x, float y, float deltaTime)
     {
-        return new Touch { deltaPosition = new Vector2(x, y), deltaTime = 1 / 60f, phase = TouchPhase.Moved };
+        return new Touch { deltaPosition = new Vector2(x, y), deltaTime = deltaTime, phase = TouchPhase.Moved };
     }
 
     [Fact]
@@ -78,9 +78,10 @@ public class CameraTests : SceneTest
         Assert.Equal(5, orbit.x, 3);
 
         Input.SetMouseButton(0, false);
-        Input.SetTouches(Drag(100, 0));
+        // A delta over two frames' time counts half.
+        Input.SetTouches(Drag(100, 0, 1 / 30f));
         orbit.MyDrag();
-        Assert.Equal(17.5f, orbit.x, 3);
+        Assert.Equal(11.25f, orbit.x, 3);
     }
 
     [Fact]
@@ -158,7 +159,8 @@ public class CameraTests : SceneTest
 
         UICamera.hoveredObject = null;
         Input.SetMouseButton(0, false);
-        Input.SetTouches(Drag(-50, 0));
+        // No touch time: the delta is taken as it is.
+        Input.SetTouches(Drag(-50, 0, 0));
         Player.Step();
         Assert.Equal(30, look.transform.localEulerAngles.y, 3);
     }
