@@ -98,9 +98,9 @@ public class CameraTests : SceneTest
 
         orbit.LongClickDown();
         Player.Run(0.9f);
-        Assert.Equal(0, orbit.LoaderParent.transform.childCount);
+        Assert.Empty(orbit.LoaderParent.transform);
         Player.Run(0.2f);
-        Assert.Equal(1, orbit.LoaderParent.transform.childCount);
+        Assert.Single(orbit.LoaderParent.transform);
         Player.Run(1);
         Assert.Equal(new Vector3(5, 1, 5), cams.PietonCam.transform.position);
         Assert.Equal(225, cams.PietonCam.transform.eulerAngles.y, 3);
@@ -114,20 +114,20 @@ public class CameraTests : SceneTest
         orbit.LongClickDown();
         Player.Run(1.2f);
         orbit.LongClickUp();
-        Assert.Equal(0, orbit.LoaderParent.transform.childCount);
+        Assert.Empty(orbit.LoaderParent.transform);
         Player.Run(1);
         orbit.LongClickDown();
         Player.Run(1.2f);
         orbit.LongClickDragBegin();
         Player.Run(1);
         orbit.LongClickDragEnd();
-        Assert.Equal(0, orbit.LoaderParent.transform.childCount);
+        Assert.Empty(orbit.LoaderParent.transform);
         Assert.Equal(Vector3.zero, cams.PietonCam.transform.position);
 
         cams.cameraMode = CamManager.CameraMode.Pieton;
         orbit.LongClickDown();
         Player.Run(2.5f);
-        Assert.Equal(0, orbit.LoaderParent.transform.childCount);
+        Assert.Empty(orbit.LoaderParent.transform);
         Assert.Equal(Vector3.zero, cams.PietonCam.transform.position);
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not on this machine): only what the project's scripts call.
 // Cameras, renderers, materials, meshes and physics as plain data; nothing is drawn. Colliders are
-// boxes along the world axes.
+// boxes along the world axes, centred on their object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,12 +76,11 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
         public bool isTrigger;
 
-        internal Vector3 min { get { return transform.position + Vector3.Scale(transform.lossyScale, center) - Extents(); } }
-        internal Vector3 max { get { return transform.position + Vector3.Scale(transform.lossyScale, center) + Extents(); } }
+        internal Vector3 min { get { return transform.position - Extents(); } }
+        internal Vector3 max { get { return transform.position + Extents(); } }
 
         Vector3 Extents()
         {
