@@ -22,6 +22,16 @@ public class InputAndBehaviourTests : SceneTest
         Player.Step();
     }
 
+    // A touch that begins at one point and ends at another, then lifts.
+    static void Swipe(float x, float y, float toX, float toY)
+    {
+        Touch(TouchPhase.Began, x, y);
+        Touch(TouchPhase.Moved, toX, toY);
+        Touch(TouchPhase.Ended, toX, toY);
+        Input.SetTouches();
+        Player.Step();
+    }
+
     static RectTransform Rect(string name, float x, float y)
     {
         RectTransform rect = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
@@ -41,18 +51,9 @@ public class InputAndBehaviourTests : SceneTest
         DragTarget dragged = Rect("Slider", 400, 400).gameObject.AddComponent<DragTarget>();
         Player.Step();
 
-        Touch(TouchPhase.Began, 100, 100);
-        Touch(TouchPhase.Moved, 103, 100);
-        Touch(TouchPhase.Ended, 103, 100);
-        Input.SetTouches();
-        Player.Step();
+        Swipe(100, 100, 103, 100);
         Assert.Equal(1, clicks);
-
-        Touch(TouchPhase.Began, 100, 100);
-        Touch(TouchPhase.Moved, 300, 300);
-        Touch(TouchPhase.Ended, 300, 300);
-        Input.SetTouches();
-        Player.Step();
+        Swipe(100, 100, 300, 300);
         Assert.Equal(1, clicks);
 
         Touch(TouchPhase.Began, 400, 400);
