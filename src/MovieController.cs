@@ -248,8 +248,6 @@ public class MovieController : MonoBehaviour {
 	{
 		Vector3 direction = GameObject.Find(name).transform.position - NGUIcamParent.position;
 		dummyTransform.rotation = Quaternion.Euler(dummyTransform.rotation.eulerAngles.x, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0);
-		rotationForceHor = 0;
-		rotationForceVer = 0;
 
 		currentZoom = Mathf.Clamp(zoom, 1, maxZoom);
 
