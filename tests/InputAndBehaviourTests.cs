@@ -7,13 +7,14 @@ using Xunit;
 
 public class InputAndBehaviourTests : SceneTest
 {
-    class DragTarget : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    class DragTarget : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler
     {
         public List<string> received = new List<string>();
 
         public void OnBeginDrag(PointerEventData eventData) { received.Add("begin"); }
         public void OnDrag(PointerEventData eventData) { received.Add("drag"); }
         public void OnEndDrag(PointerEventData eventData) { received.Add("end"); }
+        public void OnDrop(PointerEventData eventData) { received.Add("drop"); }
     }
 
     static void Touch(TouchPhase phase, float x, float y)
@@ -62,7 +63,12 @@ public class InputAndBehaviourTests : SceneTest
         Touch(TouchPhase.Moved, 420, 400);
         Assert.Equal(new[] { "begin", "drag" }, dragged.received);
         Touch(TouchPhase.Ended, 420, 400);
-        Assert.Equal(new[] { "begin", "drag", "end" }, dragged.received);
+        Assert.Equal(new[] { "begin", "drag", "drop", "end" }, dragged.received);
+
+        DragTarget dropZone = Rect("DropZone", 500, 400).gameObject.AddComponent<DragTarget>();
+        Swipe(400, 400, 500, 400);
+        Assert.Equal(new[] { "drop" }, dropZone.received);
+        Assert.Equal(1, clicks);
     }
 
     [Fact]

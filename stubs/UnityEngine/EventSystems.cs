@@ -192,7 +192,7 @@ namespace UnityEngine.EventSystems
         protected void ProcessMove(PointerEventData pointerEvent) { HandlePointerExitAndEnter(pointerEvent, pointerEvent.pointerCurrentRaycast.gameObject); }
 
         // A moving press on a drag handler begins a drag once it is past the threshold from where it
-        // was pressed, then drags.
+        // was pressed, then drags; a drag of another object than the pressed one cancels the press.
         protected void ProcessDrag(PointerEventData pointerEvent)
         {
             if (!pointerEvent.pointerDrag || pointerEvent.delta == Vector2.zero)
@@ -202,8 +202,16 @@ namespace UnityEngine.EventSystems
                 ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.beginDragHandler);
                 pointerEvent.dragging = true;
             }
-            if (pointerEvent.dragging)
-                ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.dragHandler);
+            if (!pointerEvent.dragging)
+                return;
+            if (pointerEvent.pointerPress != pointerEvent.pointerDrag)
+            {
+                ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerUpHandler);
+                pointerEvent.eligibleForClick = false;
+                pointerEvent.pointerPress = null;
+                pointerEvent.rawPointerPress = null;
+            }
+            ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.dragHandler);
         }
 
         protected void DeselectIfSelectionChanged(GameObject currentOverGo, BaseEventData pointerEvent)
