@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The look-around camera of the 360° bubbles and of the gallery. A drag turns yaw and pitch, the
-/// wheel or a pinch changes DummyFieldOfView and the field of view eases toward it; with the gyro
-/// the view follows the device. The gallery's camera is orthographic and reads the config_Gal_*
+/// wheel or a pinch changes DummyFieldOfView and the field of view (the gallery's orthographic
+/// size) eases toward it; with the gyro the view follows the device. The gallery's camera is orthographic and reads the config_Gal_*
 /// settings, a bubble's the config_360_* ones.
 /// </summary>
 [RequireComponent(typeof(Camera))]
@@ -66,6 +66,10 @@ public class CameraFreeMove : MonoBehaviour
             zoom = ((touchZero.position - touchOne.position).magnitude - previousDistance.magnitude) / touchSensibilityCorrect;
         }
         DummyFieldOfView = Mathf.Clamp(DummyFieldOfView - zoom * PlayerPrefs.GetFloat(config + "zoomSpeed"), minFieldOfView, maxFieldOfView);
-        cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, DummyFieldOfView, 0.2f);
+        // The gallery's size goes with the field of view as BubbleManager pairs them: 60 with 15.
+        if (cam.orthographic)
+            cam.orthographicSize = Mathf.Lerp(cam.orthographicSize, DummyFieldOfView / 4f, 0.2f);
+        else
+            cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, DummyFieldOfView, 0.2f);
     }
 }

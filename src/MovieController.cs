@@ -241,13 +241,15 @@ public class MovieController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns the view so that the named object faces the overlay camera, and sets the zoom, clamped
-	/// to 1..maxZoom, scaling the players as UnZoom does.
+	/// Turns the view so that the named object faces the overlay camera, stopping the drag's
+	/// inertia, and sets the zoom, clamped to 1..maxZoom, scaling the players as UnZoom does.
 	/// </summary>
 	public void FocusObjectNamedAtZoom(string name, int zoom)
 	{
 		Vector3 direction = GameObject.Find(name).transform.position - NGUIcamParent.position;
 		dummyTransform.rotation = Quaternion.Euler(dummyTransform.rotation.eulerAngles.x, Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg, 0);
+		rotationForceHor = 0;
+		rotationForceVer = 0;
 
 		currentZoom = Mathf.Clamp(zoom, 1, maxZoom);
 

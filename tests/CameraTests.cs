@@ -203,6 +203,11 @@ public class CameraTests : SceneTest
         orbit.MyOnZoom();
         Assert.Equal(orbit.maxZNGUICam, orbit.NGUIcamParent.GetChild(0).localPosition.z);
 
+        // Focused while a drag's inertia still turns the view.
+        Input.SetMouseButton(0, true);
+        dragArea.SendMessage("OnMouseDrag");
+        Input.SetMouseButton(0, false);
+        Player.Step();
         orbit.FocusObjectNamedAtZoom("A101", 1);
         Player.Run(1);
         Assert.Equal(270, orbit.tagTransform.eulerAngles.y, 3);
@@ -243,6 +248,12 @@ public class CameraTests : SceneTest
         Player.Step();
         Assert.Equal(3 + 3.2f, look.transform.eulerAngles.y, 3);
         Assert.Equal(0, look.xRotationAngle);
+        Input.mouseScrollDelta = new Vector2(0, 8);
+        Player.Step();
+        Input.mouseScrollDelta = Vector2.zero;
+        Player.Run(1);
+        Assert.Equal(52, look.DummyFieldOfView);
+        Assert.Equal(13, cam.orthographicSize, 2);
 
         look.IsGyroEnabled = true;
         Input.gyro.attitude = Quaternion.Euler(10, 20, 30);
