@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The look-around camera of the 360° bubbles and of the gallery. A drag turns yaw and pitch, the
 /// wheel or a pinch changes DummyFieldOfView and the field of view (the gallery's orthographic
-/// size) eases toward it; with the gyro the view follows the device. The gallery's camera is orthographic and reads the config_Gal_*
-/// settings, a bubble's the config_360_* ones.
+/// size) eases toward it; with the gyro the view follows the device. The gallery's camera is
+/// orthographic and reads the config_Gal_* settings, a bubble's the config_360_* ones.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class CameraFreeMove : MonoBehaviour
