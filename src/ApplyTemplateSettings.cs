@@ -219,8 +219,8 @@ public class ApplyTemplateSettings : MonoBehaviour {
             }
         }
 
-        // This branch also writes the UISprite on the same object, so a UIInput without a UISprite
-        // fails here. It also overrides the sprite colour set above, alpha included.
+        // This branch also writes the UISprite on the same object, when there is one, overriding
+        // the sprite colour set above, alpha included.
         if (GetComponent<UIInput>() != null)
         {
 
@@ -230,25 +230,29 @@ public class ApplyTemplateSettings : MonoBehaviour {
                     GetComponent<UIInput>().activeTextColor = templateManager.mainColor;
                     GetComponent<UIInput>().caretColor = templateManager.mainColor;
                     GetComponent<UIInput>().selectionColor = templateManager.backgroundColor;
-                    GetComponent<UISprite>().color = templateManager.backgroundColor;
+                    if (GetComponent<UISprite>() != null)
+                        GetComponent<UISprite>().color = templateManager.backgroundColor;
                     break;
                 case ColorType.Secondary:
                     GetComponent<UIInput>().activeTextColor = templateManager.secondaryColor;
                     GetComponent<UIInput>().caretColor = templateManager.secondaryColor;
                     GetComponent<UIInput>().selectionColor = templateManager.mainColor;
-                    GetComponent<UISprite>().color = templateManager.backgroundColor;
+                    if (GetComponent<UISprite>() != null)
+                        GetComponent<UISprite>().color = templateManager.backgroundColor;
                     break;
                 case ColorType.Background:
                     GetComponent<UIInput>().activeTextColor = templateManager.backgroundColor;
                     GetComponent<UIInput>().caretColor = templateManager.backgroundColor;
                     GetComponent<UIInput>().selectionColor = templateManager.mainColor;
-                    GetComponent<UISprite>().color = templateManager.backgroundColor;
+                    if (GetComponent<UISprite>() != null)
+                        GetComponent<UISprite>().color = templateManager.backgroundColor;
                     break;
                 default:
                     GetComponent<UIInput>().activeTextColor = templateManager.mainColor;
                     GetComponent<UIInput>().caretColor = templateManager.mainColor;
                     GetComponent<UIInput>().selectionColor = templateManager.backgroundColor;
-                    GetComponent<UISprite>().color = templateManager.backgroundColor;
+                    if (GetComponent<UISprite>() != null)
+                        GetComponent<UISprite>().color = templateManager.backgroundColor;
                     break;
             }
         }

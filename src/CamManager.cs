@@ -32,6 +32,7 @@ public class CamManager : MonoBehaviour
     public GameObject Boussole;
 
     bool bisFading;
+    GameObject m_Fade;
 
     Vector3 m_FPBasePos = new Vector3();
     Quaternion m_FPBaseRot = new Quaternion();
@@ -308,6 +309,20 @@ public class CamManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A scene load or switching the manager off ends the fade coroutine, so its overlay is taken
+    /// down here and switches are allowed again.
+    /// </summary>
+    private void OnDisable()
+    {
+        StopAllCoroutines();
+        if (m_Fade)
+        {
+            Destroy(m_Fade);
+        }
+        bisFading = false;
+    }
+
     private void UpdateBoussole()
     {
         if (!Boussole)
@@ -330,10 +345,9 @@ public class CamManager : MonoBehaviour
         bisFading = true;
 
         // Fade
-        var fade = Instantiate(Resources.Load("Fade")) as GameObject;
+        var fade = m_Fade = Instantiate(Resources.Load("Fade")) as GameObject;
         fade.transform.position = Vector3.zero;
-        // Kept across scene loads so a load during the fade does not leave the fade object
-        // destroyed halfway.
+        // Kept across scene loads; OnDisable takes it down if this manager goes first.
         DontDestroyOnLoad(fade);
         var ta = fade.GetComponent<TweenAlpha>();
 

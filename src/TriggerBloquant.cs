@@ -31,9 +31,11 @@ public class TriggerBloquant : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// On disable, objects still inside snap straight back to opaque, and both lists are forgotten.
+	/// On disable, objects still inside or fading back in snap straight back to opaque, and both
+	/// lists are forgotten.
 	/// </summary>
 	void OnDisable () {
+		goIn.AddRange (goOut);
 		foreach (GameObject go in goIn)
 		{
 			if (go != null) {

@@ -132,6 +132,11 @@ public class InputAndBehaviourTests : SceneTest
         Assert.Equal(new[] { theme.mainColor, theme.mainColor, theme.backgroundColor }, new[] { onLabel.defaultColor, onLabel.hover, onLabel.pressed });
         Assert.Equal(new[] { theme.backgroundColor, theme.backgroundColor, theme.mainColor }, new[] { onSprite.defaultColor, onSprite.hover, onSprite.pressed });
 
+        ApplyTemplateSettings bareInput = Themed<UIInput>(ApplyTemplateSettings.ColorType.Main);
+        bareInput.gameObject.AddComponent<UIButton>().tweenTarget = label.gameObject;
+        Player.Step();
+        Assert.Equal(theme.mainColor, bareInput.GetComponent<UIButton>().defaultColor);
+
         Object.Destroy(theme.gameObject);
         UILabel plain = Themed<UILabel>(ApplyTemplateSettings.ColorType.Main).GetComponent<UILabel>();
         Player.Step();

@@ -41,6 +41,15 @@ public class ModelTests : SceneTest
         Player.Run(2.7f);
         Assert.Equal(new[] { "VeilleCam" }, Shown(cams));
         Assert.Null(GameObject.Find("Fade"));
+
+        cams.SetFacadeCam();
+        Player.Run(0.5f);
+        cams.gameObject.SetActive(false);
+        Assert.Null(GameObject.Find("Fade"));
+        cams.gameObject.SetActive(true);
+        cams.SetFacadeCamD();
+        Player.Run(2.7f);
+        Assert.Equal(new[] { "FacadeCamD" }, Shown(cams));
     }
 
     [Fact]
@@ -286,6 +295,17 @@ public class ModelTests : SceneTest
 
         wall.transform.position = Vector3.zero;
         Player.Run(0.5f);
+        occluder.enabled = false;
+        Assert.Equal(1, wall.material.color.a);
+        Assert.Same(Shader.Find("Diffuse"), wall.material.shader);
+
+        occluder.enabled = true;
+        wall.transform.position = new Vector3(10, 0, 0);
+        Player.Step();
+        wall.transform.position = Vector3.zero;
+        Player.Run(0.5f);
+        wall.transform.position = new Vector3(10, 0, 0);
+        Player.Run(0.2f);
         occluder.enabled = false;
         Assert.Equal(1, wall.material.color.a);
         Assert.Same(Shader.Find("Diffuse"), wall.material.shader);

@@ -17,14 +17,15 @@ namespace UnityEngine.EventSystems
         /// </summary>
         private Dictionary<int, TouchPhase> m_phaseDict;
         /// <summary>
-        /// Snapshot of TouchManager.ActiveTouches taken at every frame start; Process walks this
-        /// list.
+        /// Snapshot of TouchManager.ActiveTouches taken at every frame start, empty until the first
+        /// one; Process walks this list.
         /// </summary>
         private IList<TouchScript.ITouch> m_activeTouches;
 
         protected TouchScriptInputModule()
         {
             m_phaseDict = new Dictionary<int, TouchPhase>();
+            m_activeTouches = new List<TouchScript.ITouch>();
         }
 
         //  This function is an overridable virtual function
@@ -86,8 +87,10 @@ namespace UnityEngine.EventSystems
 
             pointerData.Reset();
 
-            // Every touch in m_activeTouches must already have a phase entry, or this indexer
-            // throws KeyNotFoundException.
+            // A touch already down when the module activated got no Began event, so it has no phase
+            // entry yet; it counts as stationary until its next event.
+            if (!m_phaseDict.ContainsKey(input.Id))
+                m_phaseDict[input.Id] = TouchPhase.Stationary;
             pressed = created || m_phaseDict[input.Id] == TouchPhase.Began;
 
             released = m_phaseDict[input.Id] == TouchPhase.Canceled || m_phaseDict[input.Id] == TouchPhase.Ended;
