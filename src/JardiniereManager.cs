@@ -19,73 +19,72 @@ public class JardiniereManager : MonoBehaviour {
     public bool IsJardiniereFHidden;
 
     /// <summary>
-    /// Re-showing a group waits half a second first; hiding applies at once. The flag flips only
-    /// after the renderers change, so two toggles within that half second both read the same state
-    /// and do not cancel out.
+    /// Re-showing a group waits half a second first; hiding applies at once. The flag flips before
+    /// the wait, so a second toggle within that half second hides the group again and the delayed
+    /// show then keeps it hidden.
     /// </summary>
     private IEnumerator ToggleJardiniereACor() {
-        if(IsJardiniereAHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereAHidden = !IsJardiniereAHidden;
+        if(!IsJardiniereAHidden){yield return new WaitForSeconds(0.5f);}
         // Only objects active at call time are found, since FindGameObjectsWithTag skips inactive
         // objects; planters on a hidden level keep their old renderer state.
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereA")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                // Renderers are enabled when the flag says hidden, so this applies the opposite of
-                // the current state before the flag is flipped.
-                mr.enabled = IsJardiniereAHidden;
+                // The flag already holds the state asked for.
+                mr.enabled = !IsJardiniereAHidden;
             }
         }
-        IsJardiniereAHidden = !IsJardiniereAHidden;
         yield return null;
     }
     private IEnumerator ToggleJardiniereBCor() {
-        if(IsJardiniereBHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereBHidden = !IsJardiniereBHidden;
+        if(!IsJardiniereBHidden){yield return new WaitForSeconds(0.5f);}
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereB")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                mr.enabled = IsJardiniereBHidden;
+                mr.enabled = !IsJardiniereBHidden;
             }
         }
-        IsJardiniereBHidden = !IsJardiniereBHidden;
         yield return null;
     }
 
     private IEnumerator ToggleJardiniereCCor() {
-        if(IsJardiniereCHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereCHidden = !IsJardiniereCHidden;
+        if(!IsJardiniereCHidden){yield return new WaitForSeconds(0.5f);}
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereC")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                mr.enabled = IsJardiniereCHidden;
+                mr.enabled = !IsJardiniereCHidden;
             }
         }
-        IsJardiniereCHidden = !IsJardiniereCHidden;
         yield return null;
     }
     private IEnumerator ToggleJardiniereDCor() {
-        if(IsJardiniereDHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereDHidden = !IsJardiniereDHidden;
+        if(!IsJardiniereDHidden){yield return new WaitForSeconds(0.5f);}
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereD")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                mr.enabled = IsJardiniereDHidden;
+                mr.enabled = !IsJardiniereDHidden;
             }
         }
-        IsJardiniereDHidden = !IsJardiniereDHidden;
         yield return null;
     }
     private IEnumerator ToggleJardiniereECor() {
-        if(IsJardiniereEHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereEHidden = !IsJardiniereEHidden;
+        if(!IsJardiniereEHidden){yield return new WaitForSeconds(0.5f);}
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereE")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                mr.enabled = IsJardiniereEHidden;
+                mr.enabled = !IsJardiniereEHidden;
             }
         }
-        IsJardiniereEHidden = !IsJardiniereEHidden;
         yield return null;
     }
     private IEnumerator ToggleJardiniereFCor() {
-        if(IsJardiniereFHidden){yield return new WaitForSeconds(0.5f);}
+        IsJardiniereFHidden = !IsJardiniereFHidden;
+        if(!IsJardiniereFHidden){yield return new WaitForSeconds(0.5f);}
         foreach(GameObject go in GameObject.FindGameObjectsWithTag("JardiniereF")){
             foreach(MeshRenderer mr in go.GetComponentsInChildren<MeshRenderer>()){
-                mr.enabled = IsJardiniereFHidden;
+                mr.enabled = !IsJardiniereFHidden;
             }
         }
-        IsJardiniereFHidden = !IsJardiniereFHidden;
         yield return null;
     }
 

@@ -138,8 +138,8 @@ public class MouseOrbitCS : MonoBehaviour {
 				xscroll = Input.GetAxis ("Mouse X") * xSpeed * 0.01f/200f* distance * PlayerPrefs.GetFloat ("config_Orbit_invertMoveX") * PlayerPrefs.GetFloat ("config_Orbit_moveSpeed");
 				yscroll = Input.GetAxis ("Mouse Y") * ySpeed * 0.01f/200f* distance * PlayerPrefs.GetFloat ("config_Orbit_invertMoveY") * PlayerPrefs.GetFloat ("config_Orbit_moveSpeed");
 				if(Input.GetAxis("Mouse Y")==0 && Input.GetAxis ("Mouse X")==0){
-					xscroll = deltaTouchPos.x * xSpeed * 0.01f* PlayerPrefs.GetFloat ("config_Orbit_invertLookX") * PlayerPrefs.GetFloat ("config_Orbit_lookSpeed");
-					yscroll = deltaTouchPos.y * ySpeed * 0.01f* PlayerPrefs.GetFloat ("config_Orbit_invertLookY") * PlayerPrefs.GetFloat ("config_Orbit_lookSpeed");
+					xscroll = deltaTouchPos.x * xSpeed * 0.01f/200f* distance * PlayerPrefs.GetFloat ("config_Orbit_invertMoveX") * PlayerPrefs.GetFloat ("config_Orbit_moveSpeed");
+					yscroll = deltaTouchPos.y * ySpeed * 0.01f/200f* distance * PlayerPrefs.GetFloat ("config_Orbit_invertMoveY") * PlayerPrefs.GetFloat ("config_Orbit_moveSpeed");
 				}
 				target.rotation = transform.rotation;
 				// Only the yaw is kept, so panning moves the target across the ground plane and

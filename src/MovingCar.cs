@@ -88,9 +88,9 @@ public class MovingCar : MonoBehaviour
 			Vector3 normOldRot = this.transform.rotation.eulerAngles;
 			this.transform.rotation = Quaternion.RotateTowards(this.transform.rotation, rotation,step);
 			Vector3 normNewRot = this.transform.rotation.eulerAngles;
-			// Euler change this frame divided by 10. Movement and wheel spin both divide by
+			// Angle turned this frame divided by 10. Movement and wheel spin both divide by
 			// deltaRot plus 1.
-			deltaRot = Mathf.Abs((normNewRot-normOldRot).magnitude)/10.0f;
+			deltaRot = Quaternion.Angle(Quaternion.Euler(normOldRot), Quaternion.Euler(normNewRot))/10.0f;
 			yield return null;
 		}
 	}

@@ -74,7 +74,7 @@ public class InputAndBehaviourTests : SceneTest
     [Fact]
     public void ContactMailOpensAnEscapedMailto()
     {
-        Make<mono_gmail>("Mail").SendMail("contact", "Jean Dupont", "jean@example.com", "Bonjour");
+        Make<mono_gmail>("Mail").SendMail("contact@promoter.example", "Jean Dupont", "jean@example.com", "Bonjour");
         string url = Player.OpenedURLs.Single();
         Assert.StartsWith("mailto:contact@promoter.example?subject=Jean%20Dupont%20vous%20contacte", url);
         Assert.EndsWith("&body=mon%20adresse%20mail%20%3A%20jean%40example.com%0ABonjour", url);
