@@ -110,7 +110,7 @@ namespace UnityEngine.EventSystems
 
             // The raycast cache is shared across touches, so it is cleared after the first hit is
             // taken.
-            @eventSystem.RaycastAll(pointerData, m_RaycastResultCache);
+            eventSystem.RaycastAll(pointerData, m_RaycastResultCache);
             var raycast = FindFirstRaycast(m_RaycastResultCache);
             pointerData.pointerCurrentRaycast = raycast;
             m_RaycastResultCache.Clear();
@@ -234,12 +234,12 @@ namespace UnityEngine.EventSystems
 
             // These handlers stay subscribed only while the module is active, and DeactivateModule
             // removes the same set. TouchManager.Instance must exist at this point.
-            @TouchScript.TouchManager.Instance.TouchesBegan += TouchesBegan;
-            @TouchScript.TouchManager.Instance.TouchesMoved += TouchesMoved;
-            @TouchScript.TouchManager.Instance.TouchesEnded += TouchesEnded;
-            @TouchScript.TouchManager.Instance.TouchesCancelled += TouchesCancelled;
+            TouchScript.TouchManager.Instance.TouchesBegan += TouchesBegan;
+            TouchScript.TouchManager.Instance.TouchesMoved += TouchesMoved;
+            TouchScript.TouchManager.Instance.TouchesEnded += TouchesEnded;
+            TouchScript.TouchManager.Instance.TouchesCancelled += TouchesCancelled;
 
-            @TouchScript.TouchManager.Instance.FrameStarted += TouchFrameStarted;
+            TouchScript.TouchManager.Instance.FrameStarted += TouchFrameStarted;
         }
 
         //@Public function called by EventSystem
@@ -249,14 +249,14 @@ namespace UnityEngine.EventSystems
 
             // Just because it's destroyed doesn't mean the input module is -- do a null-check before unsubscribing
 
-            if (@TouchScript.TouchManager.Instance != null)
+            if (TouchScript.TouchManager.Instance != null)
             {
-                @TouchScript.TouchManager.Instance.TouchesBegan -= TouchesBegan;
-                @TouchScript.TouchManager.Instance.TouchesMoved -= TouchesMoved;
-                @TouchScript.TouchManager.Instance.TouchesEnded -= TouchesEnded;
-                @TouchScript.TouchManager.Instance.TouchesCancelled -= TouchesCancelled;
+                TouchScript.TouchManager.Instance.TouchesBegan -= TouchesBegan;
+                TouchScript.TouchManager.Instance.TouchesMoved -= TouchesMoved;
+                TouchScript.TouchManager.Instance.TouchesEnded -= TouchesEnded;
+                TouchScript.TouchManager.Instance.TouchesCancelled -= TouchesCancelled;
 
-                @TouchScript.TouchManager.Instance.FrameStarted -= TouchFrameStarted;
+                TouchScript.TouchManager.Instance.FrameStarted -= TouchFrameStarted;
             }
 
             ClearSelection();
