@@ -20,11 +20,11 @@ public class BubbleManager : MonoBehaviour
         bubbleRenderer.material.mainTexture = bubbleTexture;
 
         GameObject[] metaBulles = GameObject.FindGameObjectsWithTag("MetaBulle");
-        foreach (GameObject metaBubule in metaBulles)
+        foreach (GameObject metaBulle in metaBulles)
         {
             // && binds tighter than ||, so the previous level's meta bubble stays visible except
             // when entering the gallery.
-            metaBubule.SetActive(metaBubule.name == textureName || metaBubule.name == previousLevel && textureName != "BubbleGallery");
+            metaBulle.SetActive(metaBulle.name == textureName || metaBulle.name == previousLevel && textureName != "BubbleGallery");
         }
 
         if (textureName == "BubbleGallery")

@@ -77,23 +77,23 @@ public class LevelManager : MonoBehaviour {
         // Sorts every AppartType in the scene into lists by type 1 to 5; other type values go only
         // into All, so the type toggles never match them.
         AppartType[] appartTypes = FindObjectsOfType<AppartType>();
-        foreach (AppartType apply in appartTypes){
-            if (apply.appartType == 1)
-                AllT1.Add(apply.gameObject);
+        foreach (AppartType appart in appartTypes){
+            if (appart.appartType == 1)
+                AllT1.Add(appart.gameObject);
 
-            if (apply.appartType == 2)
-                AllT2.Add(apply.gameObject);
+            if (appart.appartType == 2)
+                AllT2.Add(appart.gameObject);
 
-            if (apply.appartType == 3)
-                AllT3.Add(apply.gameObject);
+            if (appart.appartType == 3)
+                AllT3.Add(appart.gameObject);
 
-            if (apply.appartType == 4)
-                AllT4.Add(apply.gameObject);
+            if (appart.appartType == 4)
+                AllT4.Add(appart.gameObject);
 
-            if (apply.appartType == 5)
-                AllT5.Add(apply.gameObject);
+            if (appart.appartType == 5)
+                AllT5.Add(appart.gameObject);
 
-            All.Add(apply.gameObject);
+            All.Add(appart.gameObject);
         }
 
         // Objects tagged with any level name are collected while still active, since inactive ones

@@ -150,12 +150,12 @@ public class MouseOrbitCS : MonoBehaviour {
 				target.localPosition = new Vector3 (target.localPosition.x, 0f, target.localPosition.z);
 			}
 			if (Input.touchCount == 2) {
-				Vector2 ud = (Input.GetTouch (0).position - Input.GetTouch (1).position);
-				Vector2 yuy = (Input.GetTouch (0).position - TouchExtend.FixedTouchDelta (Input.GetTouch (0)) -
-				              (Input.GetTouch (1).position - TouchExtend.FixedTouchDelta (Input.GetTouch (1))));
+				Vector2 touchDistance = (Input.GetTouch (0).position - Input.GetTouch (1).position);
+				Vector2 prevTouchDistance = (Input.GetTouch (0).position - TouchExtend.FixedTouchDelta (Input.GetTouch (0)) -
+				                             (Input.GetTouch (1).position - TouchExtend.FixedTouchDelta (Input.GetTouch (1))));
 				// A positive touchDelta means the fingers are farther apart than they were one
 				// frame earlier, which zooms in.
-				touchDelta = ud.magnitude - (yuy).magnitude;
+				touchDelta = touchDistance.magnitude - (prevTouchDistance).magnitude;
 
 				MyZoom ();
 				MyScroll ();
@@ -236,8 +236,8 @@ public class MouseOrbitCS : MonoBehaviour {
 		// Places the first-person view 1 unit above the last point the UI camera hit.
 		FP.transform.position = UICamera.lastHit.point + new Vector3 (0, 1, 0);
 		// Looks toward the target at the view's own height, so the first-person view starts level.
-		Vector3 posesttarget = new Vector3 (target.position.x, FP.transform.position.y, target.position.z);
-		FP.transform.LookAt(posesttarget);
+		Vector3 levelTarget = new Vector3 (target.position.x, FP.transform.position.y, target.position.z);
+		FP.transform.LookAt(levelTarget);
 	}
 
 	public void LongClickDown(){
