@@ -414,7 +414,7 @@ public class MovieController : MonoBehaviour {
 			// Snaps overlays to the shown frame's angle: level 2 of 4 gives 60 degrees, frame 20
 			// of 72 gives 100 degrees. The divisor clamp prevents division by zero when lvlNumber
 			// is 1.
-			NGUIcamParent.eulerAngles = new Vector3(minTiltAngle + (float)newIndexY / (Mathf.Clamp((float)((float)lvlNumber-1f), 0.0000000001f, float.MaxValue)) * 90f / 90f * tiltDifference, (float)((float)newIndex / (float)MaxFrame) * 360f, NGUIcamParent.eulerAngles.z);
+			NGUIcamParent.eulerAngles = new Vector3(minTiltAngle + (float)newIndexY / Mathf.Clamp(lvlNumber-1f, 0.0000000001f, float.MaxValue) * 90f / 90f * tiltDifference, (float)newIndex / MaxFrame * 360f, NGUIcamParent.eulerAngles.z);
 		}
 		if(invertRotation)
 		{

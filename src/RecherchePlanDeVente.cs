@@ -6,9 +6,6 @@ public class RecherchePlanDeVente : MonoBehaviour {
 
 	public UILabel popuplistLabel;
 
-
-	static System.Collections.Generic.Dictionary<string, int> gp;
-
 	/// <summary>
 	/// Filters are reset before the code is checked, so even a code that is too short clears them.
 	/// </summary>
