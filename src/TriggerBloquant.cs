@@ -44,9 +44,7 @@ public class TriggerBloquant : MonoBehaviour {
 						meshRenderer.material.shader = shaderDiffuse;
 					}
 					Color col = meshRenderer.material.color;
-					float a = meshRenderer.material.color.a;
-					a = 1;
-					meshRenderer.material.color = new Color (col.r, col.g, col.b, a);
+					meshRenderer.material.color = new Color (col.r, col.g, col.b, 1);
 				}
 			}
 		}
