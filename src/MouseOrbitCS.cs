@@ -155,7 +155,7 @@ public class MouseOrbitCS : MonoBehaviour {
 				                             (Input.GetTouch (1).position - TouchExtend.FixedTouchDelta (Input.GetTouch (1))));
 				// A positive touchDelta means the fingers are farther apart than they were one
 				// frame earlier, which zooms in.
-				touchDelta = touchDistance.magnitude - (prevTouchDistance).magnitude;
+				touchDelta = touchDistance.magnitude - prevTouchDistance.magnitude;
 
 				MyZoom ();
 				MyScroll ();
